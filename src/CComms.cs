@@ -742,8 +742,9 @@ namespace Ash_Probe_Utility
         }
 
         /// <summary>
-        /// Returns 0 while a probe answer is still pending, and -1 once every port has been tried.
-        /// The result arrives later through comMode and ConnectedPort.
+        /// Returns the port being checked (0 for the saved last-used port) while a probe answer is
+        /// still pending, and -1 once every port has been tried. The result arrives later through
+        /// comMode and ConnectedPort.
         /// </summary>
         public int ScanPorts()
         {
@@ -776,6 +777,7 @@ namespace Ash_Probe_Utility
                 {
                     rs++;
                 }
+                this.port = rs;
                 if (rs > this.ports.Count<string>())
                 {
                     this.port = -1;
@@ -788,6 +790,11 @@ namespace Ash_Probe_Utility
 
         private void timer1_Tick(object sender, EventArgs e)
         {
+            // Mono never raises DataReceived, so there the timer reads the port instead.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                this.CheckReceivedData(this, EventArgs.Empty);
+            }
             if (this.responseTimeout > 0)
             {
                 this.responseTimeout--;

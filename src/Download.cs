@@ -694,6 +694,7 @@ namespace Ash_Probe_Utility
                         // before it is opened with its associated program.
                         Process pss = new Process();
                         pss.StartInfo.FileName = sdlg.FileName;
+                        if (Type.GetType("Mono.Runtime") != null) { pss.StartInfo.FileName = "xdg-open"; pss.StartInfo.Arguments = "\"" + sdlg.FileName + "\""; }
                         pss.Start();
                     }
                 }
@@ -933,6 +934,7 @@ namespace Ash_Probe_Utility
 
                         Process pss = new Process();
                         pss.StartInfo.FileName = sdlg.FileName;
+                        if (Type.GetType("Mono.Runtime") != null) { pss.StartInfo.FileName = "xdg-open"; pss.StartInfo.Arguments = "\"" + sdlg.FileName + "\""; }
                         pss.Start();
                     }
                 }

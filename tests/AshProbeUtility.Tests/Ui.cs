@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -23,7 +25,7 @@ namespace Ash_Probe_Utility.Tests
         public Probe(string kind, string option = "")
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
-            socat = Process.Start("socat", "pty,raw,echo=0,link=" + Port + " EXEC:\"mono " + dir + "ProbeSim.exe " + dir + kind + ".txt " + option + "\"");
+            socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + Port + " EXEC:\"mono " + Path.Combine(dir, "ProbeSim.exe") + " " + Path.Combine(dir, kind + ".txt") + " " + option + "\"") { UseShellExecute = false });
             for (int i = 0; i < 50 && !File.Exists(Port); i++)
             {
                 Thread.Sleep(100);
@@ -51,10 +53,21 @@ namespace Ash_Probe_Utility.Tests
         public static string DataFolder =>
             Environment.ExpandEnvironmentVariables(@"%Appdata%\Renlador Belvatro\Ash Probe Utility").Replace('\\', '/');
 
+        /// <summary>
+        /// Puts every setting back to its default in memory, which Mono's Reset() does not do.
+        /// </summary>
+        public static void Defaults()
+        {
+            foreach (SettingsProperty p in Properties.Settings.Default.Properties)
+            {
+                Properties.Settings.Default[p.Name] = TypeDescriptor.GetConverter(p.PropertyType).ConvertFromInvariantString((string)p.DefaultValue);
+            }
+        }
+
         /// <summary>The main window, shown, with default settings and an empty comms.log.</summary>
         public static MainForm Start()
         {
-            Properties.Settings.Default.Reset();
+            Defaults();
             Properties.Settings.Default.UpgradeSettings = false;
             MainForm main = new MainForm();
             File.Delete(DataFolder + "/comms.log");
