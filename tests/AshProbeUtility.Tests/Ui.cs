@@ -77,12 +77,14 @@ namespace Ash_Probe_Utility.Tests
 
         /// <summary>
         /// Runs open, which shows a modal window, while each step is tried on every tick until it
-        /// returns true. Fails when the steps are not all done within the time allowed.
+        /// returns true. Fails unless the steps are all done and the window has closed within the
+        /// time allowed.
         /// </summary>
         public static void Drive(Action open, params Func<bool>[] steps)
         {
             int step = 0;
             Exception error = null;
+            bool timedOut = false;
             DateTime end = DateTime.Now.AddSeconds(30);
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
@@ -101,6 +103,7 @@ namespace Ash_Probe_Utility.Tests
                 }
                 if (error != null || DateTime.Now > end)
                 {
+                    timedOut = error == null;
                     timer.Stop();
                     foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).Reverse().ToList())
                     {
@@ -115,8 +118,21 @@ namespace Ash_Probe_Utility.Tests
             {
                 throw error;
             }
-            Assert.True(step == steps.Length, "stopped at step " + step + " of " + steps.Length);
+            Assert.True(step == steps.Length && !timedOut, "stopped at step " + step + " of " + steps.Length);
         }
+
+        /// <summary>Clicks a button of the main window.</summary>
+        public static void Click(string button)
+        {
+            Find<Button>("Ash Probe Utility", button).PerformClick();
+        }
+
+        /// <summary>The commands sent to the unit, from comms.log.</summary>
+        public static string[] Sent() =>
+            File.ReadAllLines(DataFolder + "/comms.log").Where(l => l.StartsWith("TX(")).Select(l => l.Substring(l.IndexOf("): ") + 3)).ToArray();
+
+        public static string NewCsv() =>
+            Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
 
         static IEnumerable<Control> All(Control c) =>
             new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(All));
