@@ -260,6 +260,7 @@ namespace Ash_Probe_Utility
 			this.DefaultSlopeCombo.Size = new System.Drawing.Size(72, 21);
 			this.DefaultSlopeCombo.TabIndex = 3;
 			this.DefaultSlopeCombo.TextChanged += new System.EventHandler(this.DataModified);
+			this.DefaultSlopeCombo.SelectedIndexChanged += new System.EventHandler(this.DataModified);
 			// 
 			// DefaultInterceptCombo
 			// 
@@ -275,6 +276,7 @@ namespace Ash_Probe_Utility
 			this.DefaultInterceptCombo.Size = new System.Drawing.Size(72, 21);
 			this.DefaultInterceptCombo.TabIndex = 1;
 			this.DefaultInterceptCombo.TextChanged += new System.EventHandler(this.DataModified);
+			this.DefaultInterceptCombo.SelectedIndexChanged += new System.EventHandler(this.DataModified);
 			// 
 			// label11
 			// 
@@ -300,6 +302,7 @@ namespace Ash_Probe_Utility
 			this.SigmaCombo.Size = new System.Drawing.Size(72, 21);
 			this.SigmaCombo.TabIndex = 2;
 			this.SigmaCombo.TextChanged += new System.EventHandler(this.DataModified);
+			this.SigmaCombo.SelectedIndexChanged += new System.EventHandler(this.DataModified);
 			// 
 			// label12
 			// 
@@ -325,6 +328,7 @@ namespace Ash_Probe_Utility
 			this.MaxCountCombo.Size = new System.Drawing.Size(72, 21);
 			this.MaxCountCombo.TabIndex = 4;
 			this.MaxCountCombo.TextChanged += new System.EventHandler(this.DataModified);
+			this.MaxCountCombo.SelectedIndexChanged += new System.EventHandler(this.DataModified);
 			// 
 			// label13
 			// 
@@ -394,6 +398,7 @@ namespace Ash_Probe_Utility
 			this.OperatingModeCombo.Size = new System.Drawing.Size(194, 21);
 			this.OperatingModeCombo.TabIndex = 2;
 			this.OperatingModeCombo.TextChanged += new System.EventHandler(this.DataModified);
+			this.OperatingModeCombo.SelectedIndexChanged += new System.EventHandler(this.DataModified);
 			// 
 			// SwitchOnMessageText
 			// 
@@ -443,6 +448,7 @@ namespace Ash_Probe_Utility
 			this.AshDecimalPlacesCombo.Size = new System.Drawing.Size(73, 21);
 			this.AshDecimalPlacesCombo.TabIndex = 6;
 			this.AshDecimalPlacesCombo.TextChanged += new System.EventHandler(this.DataModified);
+			this.AshDecimalPlacesCombo.SelectedIndexChanged += new System.EventHandler(this.DataModified);
 			// 
 			// DateFormatCombo
 			// 
@@ -456,6 +462,7 @@ namespace Ash_Probe_Utility
 			this.DateFormatCombo.Size = new System.Drawing.Size(194, 21);
 			this.DateFormatCombo.TabIndex = 4;
 			this.DateFormatCombo.TextChanged += new System.EventHandler(this.DataModified);
+			this.DateFormatCombo.SelectedIndexChanged += new System.EventHandler(this.DataModified);
 			// 
 			// AshPlacesLabel
 			// 

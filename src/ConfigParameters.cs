@@ -377,8 +377,8 @@ namespace Ash_Probe_Utility
 
 		void DataModified(object sender, EventArgs e)
 		{
-			// This handler is wired to every editable control's TextChanged, so programmatic
-			// changes count as edits too.
+			// This handler is wired to every editable control's TextChanged, and to the combos'
+			// SelectedIndexChanged, so programmatic changes count as edits too.
 			dataModified = true;
 			WriteParamsBut.Enabled = true;
 		}

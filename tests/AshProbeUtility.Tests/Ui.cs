@@ -146,12 +146,22 @@ namespace Ash_Probe_Utility.Tests
         public static string Text(string title, string name) =>
             Window(title) == null ? null : Find<Control>(title, name).Text;
 
-        /// <summary>Clicks the button whose text is given, in the window of that title, once it shows.</summary>
+        /// <summary>
+        /// Clicks the button whose text is given, in the window of that title, once it shows. The
+        /// click comes after the tick, so a window that it opens does not hold up the steps.
+        /// </summary>
         public static bool Press(string title, string button)
         {
             Button b = Window(title)?.Controls.Cast<Control>().SelectMany(All).OfType<Button>().FirstOrDefault(c => c.Text.Replace("&", "") == button);
-            b?.PerformClick();
+            b?.BeginInvoke((Action)b.PerformClick);
             return b != null;
+        }
+
+        /// <summary>Types the text into the named text box, then presses the button.</summary>
+        public static bool Type(string title, string name, string text, string button)
+        {
+            Find<TextBox>(title, name).Text = text;
+            return Press(title, button);
         }
 
         /// <summary>Answers the Save As dialog with the given file.</summary>
