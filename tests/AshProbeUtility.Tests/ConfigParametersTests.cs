@@ -14,7 +14,7 @@ namespace Ash_Probe_Utility.Tests
 
         static ComboBox Combo(string name) => Ui.Find<ComboBox>(Title, name);
 
-        static bool Connected() => Status() == "Connected";
+        internal static bool Connected() => Status() == "Connected";
 
         /// <summary>The indexes of the operating mode, date format, decimal places, intercept, slope, sigma and time up combos.</summary>
         static int[] Selected() =>
@@ -22,7 +22,7 @@ namespace Ash_Probe_Utility.Tests
                 .Select(c => Combo(c).SelectedIndex).ToArray();
 
         /// <summary>Opens Configure Unit from the main window with the unit attached and runs the steps.</summary>
-        static void Configure(string kind, string option, params Func<bool>[] steps)
+        internal static void Configure(string kind, string option, params Func<bool>[] steps)
         {
             MainForm main = Ui.Start();
             using (new Probe(kind, option))
