@@ -222,8 +222,9 @@ namespace Ash_Probe_Utility
                 else if (rxBuf.Contains("1"))
                 {
                     this.comMode = comModeVals.CheckingType;
-                    // A port of zero or less means ScanPorts opened the saved last-used port
-                    // without setting port, so the saved values are reused and not written again.
+                    // A port of zero or less means ScanPorts opened the saved last-used port,
+                    // which alone leaves port unset, so the saved values are reused and not
+                    // written again.
                     if (this.port <= 0)
                     {
                         this.ConnectedPort = this.LastUsedPort;
