@@ -1,5 +1,3 @@
-using System.IO;
-using System.Windows.Forms;
 using Xunit;
 
 namespace Ash_Probe_Utility.Tests

@@ -35,7 +35,7 @@ namespace Ash_Probe_Utility.Tests
         /// <summary>The unit's Transmit button.</summary>
         public static void Transmit()
         {
-            File.WriteAllText("/tmp/ash-probe-transmit", "");
+            File.WriteAllText(ProbeSim.Program.TransmitFile, "");
         }
 
         public void Dispose()
