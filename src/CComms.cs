@@ -511,7 +511,11 @@ namespace Ash_Probe_Utility
                     this.rxBuffer = "";
                     this.errText = "";
                     this.comMode = comModeVals.CheckingPort;
+                    // Each handler is removed before it is added, so a scan that opens port after
+                    // port leaves one of each on the shared port.
+                    serial.DataReceived -= new SerialDataReceivedEventHandler(this.CheckReceivedData);
                     serial.DataReceived += new SerialDataReceivedEventHandler(this.CheckReceivedData);
+                    serial.ErrorReceived -= new SerialErrorReceivedEventHandler(this.ErrorReceived);
                     serial.ErrorReceived += new SerialErrorReceivedEventHandler(this.ErrorReceived);
                     this.oneReceived = false;
                 }
@@ -637,8 +641,11 @@ namespace Ash_Probe_Utility
                 {
                     serial.Handshake = Handshake.None;
                 }
+                serial.DataReceived -= new SerialDataReceivedEventHandler(this.CheckReceivedData);
                 serial.DataReceived += new SerialDataReceivedEventHandler(this.CheckReceivedData);
+                serial.ErrorReceived -= new SerialErrorReceivedEventHandler(this.ErrorReceived);
                 serial.ErrorReceived += new SerialErrorReceivedEventHandler(this.ErrorReceived);
+                serial.PinChanged -= new SerialPinChangedEventHandler(this.PinChanged);
                 serial.PinChanged += new SerialPinChangedEventHandler(this.PinChanged);
                 this.rxBuffer = "";
                 this.errText = "";

@@ -307,6 +307,9 @@ namespace Ash_Probe_Utility
 
                             flashStatus = true;
 
+                            // The save dialog below may stay open past the download's 60 s.
+                            timeout = 0;                   // cancel timeout
+
                             Cursor = System.Windows.Forms.Cursors.Arrow;
 
 
