@@ -74,7 +74,10 @@ namespace Ash_Probe_Utility
 
 						// The unit's codes map to list positions: 15 is Truck (1), 21 is Pile (0),
 						// and any other code is Original Pile (2). The write handler maps the
-						// positions back the same way, except that 2 is written as 0.
+						// positions back the same way, except that 2 is written as 0. A Lab Ash unit
+						// read before leaves its single entry, so the list is filled again first.
+						OperatingModeCombo.Items.Clear();
+						OperatingModeCombo.Items.AddRange(new object[] { "Pile Mode", "Truck Mode", "Original Pile Mode" });
 						switch (comClass.apParams.OperatingMode)	// get operating mode from unit
 						{
 							case 15:	// Truck Mode unit
@@ -175,27 +178,31 @@ namespace Ash_Probe_Utility
 								AshDecimalPlacesCombo.SelectedIndex = comClass.apParams.AshDecimalPlaces - 1;
 							}
 
-							DefaultSlopeCombo.Items.Clear();
-							DefaultSlopeCombo.Items.Add("0.10");
-							DefaultSlopeCombo.Items.Add("0.13");
-							DefaultSlopeCombo.Items.Add("0.16");
-							DefaultSlopeCombo.Items.Add("0.19");
+							// Mode 31 is a Lab Ash unit too, which keeps the Lab Ash slopes above.
+							if (comClass.apInfo.OperatingMode != 31)
+							{
+								DefaultSlopeCombo.Items.Clear();
+								DefaultSlopeCombo.Items.Add("0.10");
+								DefaultSlopeCombo.Items.Add("0.13");
+								DefaultSlopeCombo.Items.Add("0.16");
+								DefaultSlopeCombo.Items.Add("0.19");
 
-							if (comClass.apParams.DefaultSlope == 0.1f)
-							{
-								DefaultSlopeCombo.SelectedIndex = 0;
-							}
-							else if (comClass.apParams.DefaultSlope == 0.13f)
-							{
-								DefaultSlopeCombo.SelectedIndex = 1;
-							}
-							else if (comClass.apParams.DefaultSlope == 0.16f)
-							{
-								DefaultSlopeCombo.SelectedIndex = 2;
-							}
-							else if (comClass.apParams.DefaultSlope == 0.19f)
-							{
-								DefaultSlopeCombo.SelectedIndex = 3;
+								if (comClass.apParams.DefaultSlope == 0.1f)
+								{
+									DefaultSlopeCombo.SelectedIndex = 0;
+								}
+								else if (comClass.apParams.DefaultSlope == 0.13f)
+								{
+									DefaultSlopeCombo.SelectedIndex = 1;
+								}
+								else if (comClass.apParams.DefaultSlope == 0.16f)
+								{
+									DefaultSlopeCombo.SelectedIndex = 2;
+								}
+								else if (comClass.apParams.DefaultSlope == 0.19f)
+								{
+									DefaultSlopeCombo.SelectedIndex = 3;
+								}
 							}
 
 							supplyLabel.Text = "Battery Voltage:";

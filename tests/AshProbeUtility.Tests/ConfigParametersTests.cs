@@ -106,9 +106,45 @@ namespace Ash_Probe_Utility.Tests
             File.WriteAllText(unit + ".txt", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "labash.txt")).Replace("APS,30,", "APS,31,"));
             Configure(unit, "",
                 Connected,
-                () => Ui.Type(Title, "SwitchOnMessageText", "Lab 2", "Write Parameters"),
+                () =>
+                {
+                    // Mode 31 is a Lab Ash unit too, with the Lab Ash slopes.
+                    Assert.Equal(new object[] { "0.30", "0.40", "0.50", "0.60" }, Combo("DefaultSlopeCombo").Items.Cast<object>());
+                    Assert.Equal(1, Combo("DefaultSlopeCombo").SelectedIndex);
+                    return Ui.Type(Title, "SwitchOnMessageText", "Lab 2", "Write Parameters");
+                },
                 () => Status() == "Parameters updated" && Ui.Press(Title, "Close"));
             Assert.Contains("APS,31,5,1,2.5,0.40,0.75,500," + "Lab 2".PadRight(40) + ",2000,", Ui.Sent());
+        }
+
+        [Fact]
+        public void RefreshWithATruckUnitAfterALabAshUnitListsTheModesAgain()
+        {
+            MainForm main = Ui.Start();
+            Probe probe = new Probe("labash");
+            try
+            {
+                Ui.Drive(() => Ui.Click("ConfigureBut"),
+                    Connected,
+                    () =>
+                    {
+                        probe.Dispose();
+                        probe = new Probe("truck");
+                        return Ui.Press(Title, "Refresh");
+                    },
+                    () => Connected() && Ui.Text(Title, "SerialNumDisplay") == "150077",
+                    () =>
+                    {
+                        Assert.Equal(new object[] { "Pile Mode", "Truck Mode", "Original Pile Mode" }, Combo("OperatingModeCombo").Items.Cast<object>());
+                        Assert.Equal(1, Combo("OperatingModeCombo").SelectedIndex);
+                        return Ui.Press(Title, "Close");
+                    });
+            }
+            finally
+            {
+                probe.Dispose();
+            }
+            main.Close();
         }
 
         [Fact]
