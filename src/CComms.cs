@@ -1,6 +1,7 @@
 namespace Ash_Probe_Utility
 {
     using System;
+    using System.Globalization;
     using System.IO;
     using System.IO.Ports;
     using System.Linq;
@@ -21,6 +22,10 @@ namespace Ash_Probe_Utility
         private int LastUsedPort = -1;
         private int LastUsedBaud = -1;
         private bool runtimeError = true;
+        /// <summary>
+        /// The unit reads and sends numbers with a decimal point, whatever the PC's culture.
+        /// </summary>
+        private readonly CultureInfo ci = CultureInfo.InvariantCulture;
         public AshProbeInfo apInfo = new AshProbeInfo();
         public AshProbeParameters apParams = new AshProbeParameters();
         public int FunctionMode;
@@ -256,9 +261,9 @@ namespace Ash_Probe_Utility
                         if (split.Count<string>() >= 9)
                         {
                             this.apInfo.SerialNumber = split[1];
-                            float.TryParse(split[2], out this.apInfo.SWVersion);
+                            float.TryParse(split[2], NumberStyles.Float, this.ci, out this.apInfo.SWVersion);
                             int.TryParse(split[3], out this.apInfo.OperatingMode);
-                            float.TryParse(split[4], out this.apInfo.BatteryVoltage);
+                            float.TryParse(split[4], NumberStyles.Float, this.ci, out this.apInfo.BatteryVoltage);
                             int.TryParse(split[5], out this.apInfo.NumCalibrations);
                             int.TryParse(split[6], out this.apInfo.NumPiles);
                             int.TryParse(split[7], out this.apInfo.NumPileSamples);
@@ -305,9 +310,9 @@ namespace Ash_Probe_Utility
                                     int.TryParse(split[1], out this.apParams.OperatingMode);
                                     int.TryParse(split[2], out this.apParams.DateFormat);
                                     int.TryParse(split[3], out this.apParams.AshDecimalPlaces);
-                                    float.TryParse(split[4], out this.apParams.DefaultIntercept);
-                                    float.TryParse(split[5], out this.apParams.DefaultSlope);
-                                    float.TryParse(split[6], out this.apParams.DefaultSigma);
+                                    float.TryParse(split[4], NumberStyles.Float, this.ci, out this.apParams.DefaultIntercept);
+                                    float.TryParse(split[5], NumberStyles.Float, this.ci, out this.apParams.DefaultSlope);
+                                    float.TryParse(split[6], NumberStyles.Float, this.ci, out this.apParams.DefaultSigma);
                                     int.TryParse(split[7], out this.apParams.TimeUp);
                                     // The switch-on message and the product count are optional
                                     // trailing fields. Shorter replies clear the message and leave
@@ -359,9 +364,9 @@ namespace Ash_Probe_Utility
                                         // 99. Numbers outside 1 to 100 are ignored.
                                         if ((num >= 1) && (num <= 100))
                                         {
-                                            float.TryParse(split[2], out this.calibrationsData[num - 1].Intercept);
-                                            float.TryParse(split[3], out this.calibrationsData[num - 1].Slope);
-                                            float.TryParse(split[4], out this.calibrationsData[num - 1].AshError);
+                                            float.TryParse(split[2], NumberStyles.Float, this.ci, out this.calibrationsData[num - 1].Intercept);
+                                            float.TryParse(split[3], NumberStyles.Float, this.ci, out this.calibrationsData[num - 1].Slope);
+                                            float.TryParse(split[4], NumberStyles.Float, this.ci, out this.calibrationsData[num - 1].AshError);
                                             // An empty or missing name leaves the stored name
                                             // unchanged.
                                             if ((split.Count<string>() >= 6) && (split[5].Length > 0))
@@ -411,11 +416,11 @@ namespace Ash_Probe_Utility
                                         // Intercept and AshError use two decimals and Slope uses
                                         // four. For example, a slope of 0.123456 is sent as
                                         // "0.1235".
-                                        this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2"), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4"), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2"), ",", this.calibrationsData[this.calibNum - 1].Name, "," }));
+                                        this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Name, "," }));
                                     }
                                     else
                                     {
-                                        this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2"), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4"), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2"), "," }));
+                                        this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci), "," }));
                                     }
                                 }
                             }
@@ -896,11 +901,11 @@ namespace Ash_Probe_Utility
             this.responseTimeout = 40;
             if ((this.apInfo.SWVersion >= 7f) || (this.apInfo.OperatingMode == 0x1f))
             {
-                this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2"), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4"), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2"), ",", this.calibrationsData[this.calibNum - 1].Name, "," }));
+                this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Name, "," }));
             }
             else
             {
-                this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2"), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4"), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2"), "," }));
+                this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci), "," }));
             }
         }
 
@@ -913,11 +918,11 @@ namespace Ash_Probe_Utility
             {
                 // Intercept uses one decimal, and Slope and Sigma use two. For example, an
                 // intercept of 2.345 is sent as "2.3".
-                this.SendData(string.Concat(new object[] { "APS,", prms.OperatingMode, ",", prms.DateFormat, ",", prms.AshDecimalPlaces, ",", prms.DefaultIntercept.ToString("F1"), ",", prms.DefaultSlope.ToString("F2"), ",", prms.DefaultSigma.ToString("F2"), ",", prms.TimeUp, ",", prms.SwitchOnMessage, ",", prms.NumProducts, "," }));
+                this.SendData(string.Concat(new object[] { "APS,", prms.OperatingMode, ",", prms.DateFormat, ",", prms.AshDecimalPlaces, ",", prms.DefaultIntercept.ToString("F1", this.ci), ",", prms.DefaultSlope.ToString("F2", this.ci), ",", prms.DefaultSigma.ToString("F2", this.ci), ",", prms.TimeUp, ",", prms.SwitchOnMessage, ",", prms.NumProducts, "," }));
             }
             else
             {
-                this.SendData(string.Concat(new object[] { "APS,", prms.OperatingMode, ",", prms.DateFormat, ",", prms.AshDecimalPlaces, ",", prms.DefaultIntercept.ToString("F1"), ",", prms.DefaultSlope.ToString("F2"), ",", prms.DefaultSigma.ToString("F2"), ",", prms.TimeUp, ",", prms.SwitchOnMessage, "," }));
+                this.SendData(string.Concat(new object[] { "APS,", prms.OperatingMode, ",", prms.DateFormat, ",", prms.AshDecimalPlaces, ",", prms.DefaultIntercept.ToString("F1", this.ci), ",", prms.DefaultSlope.ToString("F2", this.ci), ",", prms.DefaultSigma.ToString("F2", this.ci), ",", prms.TimeUp, ",", prms.SwitchOnMessage, "," }));
             }
             this.responseTimeout = 40;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace Ash_Probe_Utility
@@ -457,17 +458,17 @@ namespace Ash_Probe_Utility
 
 			if (DefaultInterceptCombo.SelectedIndex >= 0)
 			{
-				float.TryParse(DefaultInterceptCombo.Text, out tempParams.DefaultIntercept);
+				float.TryParse(DefaultInterceptCombo.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out tempParams.DefaultIntercept);
 			}
 
 			if (DefaultSlopeCombo.SelectedIndex >= 0)
 			{
-				float.TryParse(DefaultSlopeCombo.Text, out tempParams.DefaultSlope);
+				float.TryParse(DefaultSlopeCombo.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out tempParams.DefaultSlope);
 			}
 
 			if (SigmaCombo.SelectedIndex >= 0)
 			{
-				float.TryParse(SigmaCombo.Text, out tempParams.DefaultSigma);
+				float.TryParse(SigmaCombo.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out tempParams.DefaultSigma);
 			}
 
 			if (MaxCountCombo.SelectedIndex >= 0)

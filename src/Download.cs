@@ -359,6 +359,10 @@ namespace Ash_Probe_Utility
             bool fEnd = false;
             bool fAshProbeTD = false;
 
+            // As in the data format, the unit's numbers are read and written with en-GB
+            // formatting, so a point stays the decimal separator whatever the PC's culture.
+            CultureInfo ci = new CultureInfo("en-GB");
+
             // enclose text in quotation marks, otherwise there will be problems with
             // decimal points not being recognised
 
@@ -526,9 +530,9 @@ namespace Ash_Probe_Utility
 
                                     if (toks.Count() >= 3)
                                     {
-                                        float.TryParse(toks[2], out slope);
+                                        float.TryParse(toks[2], NumberStyles.Float, ci, out slope);
 
-                                        val = ",,\"Average CPS\"," + slope + ",";
+                                        val = ",,\"Average CPS\"," + slope.ToString(ci) + ",";
 
                                         sw.WriteLine(val);
                                     }
@@ -552,9 +556,9 @@ namespace Ash_Probe_Utility
 
                                     if (toks.Count() >= 3)
                                     {
-                                        float.TryParse(toks[2], out slope);
+                                        float.TryParse(toks[2], NumberStyles.Float, ci, out slope);
 
-                                        val = ",,\"Ash Content(%)\"," + slope + ",";
+                                        val = ",,\"Ash Content(%)\"," + slope.ToString(ci) + ",";
 
                                         sw.WriteLine(val);
                                     }
@@ -565,9 +569,9 @@ namespace Ash_Probe_Utility
 
                                     if (toks.Count() >= 3)
                                     {
-                                        float.TryParse(toks[2], out slope);
+                                        float.TryParse(toks[2], NumberStyles.Float, ci, out slope);
 
-                                        val = ",,\"Ash Sampling Error(%)\"," + slope + ",";
+                                        val = ",,\"Ash Sampling Error(%)\"," + slope.ToString(ci) + ",";
 
                                         sw.WriteLine(val);
                                         sw.WriteLine("");    
@@ -578,15 +582,15 @@ namespace Ash_Probe_Utility
                                     toks = st.Split(',');
                                     if (toks.Count() >= 9)
                                     {
-                                        float.TryParse(toks[6], out slope);
-                                        float.TryParse(toks[7], out intercept);
-                                        float.TryParse(toks[8], out cps);
+                                        float.TryParse(toks[6], NumberStyles.Float, ci, out slope);
+                                        float.TryParse(toks[7], NumberStyles.Float, ci, out intercept);
+                                        float.TryParse(toks[8], NumberStyles.Float, ci, out cps);
 
                                         // Four leading commas put the label in the fifth column.
                                         // After a blank sixth, the three values line up under the
                                         // CPS, Ash and Sigma headings.
-                                        val = ",,,,\"Truck Average\",," + slope + "," + intercept +
-                                            "," + cps + ",";
+                                        val = ",,,,\"Truck Average\",," + slope.ToString(ci) + "," + intercept.ToString(ci) +
+                                            "," + cps.ToString(ci) + ",";
 
                                         sw.WriteLine(val);
                                         sw.WriteLine("");    
@@ -599,16 +603,16 @@ namespace Ash_Probe_Utility
                                     if (toks.Count() >= 4)
                                     {
                                         int.TryParse(toks[2], out iVal);
-                                        float.TryParse(toks[3], out slope);
+                                        float.TryParse(toks[3], NumberStyles.Float, ci, out slope);
 
                                         val = "," + iVal +
-                                            "," + slope + ",";
+                                            "," + slope.ToString(ci) + ",";
 
                                         if (toks.Count() >= 5) // CPS data
                                         {
-                                            float.TryParse(toks[4], out intercept);
+                                            float.TryParse(toks[4], NumberStyles.Float, ci, out intercept);
     
-                                            val += intercept + ",";
+                                            val += intercept.ToString(ci) + ",";
                                         }
 
                                         sw.WriteLine(val);
@@ -621,25 +625,25 @@ namespace Ash_Probe_Utility
                                     {
                                         int.TryParse(toks[4], out cal);
                                         int.TryParse(toks[5], out smplCount);
-                                        float.TryParse(toks[6], out intercept);
-                                        float.TryParse(toks[7], out slope);
+                                        float.TryParse(toks[6], NumberStyles.Float, ci, out intercept);
+                                        float.TryParse(toks[7], NumberStyles.Float, ci, out slope);
 
                                         // A numeric first field starts a new truck row. Any other
                                         // row is a follow-on whose five leading commas put the
                                         // sample count under the Samples column.
                                         if(int.TryParse(toks[0], out iVal))
                                             val = "" + iVal + ",\"" + toks[1] + "\",\"" + toks[2] + "\",\"" + toks[3] +
-                                            "\"," + cal + "," + smplCount + "," + intercept + ","
-                                            + slope + ",";
+                                            "\"," + cal + "," + smplCount + "," + intercept.ToString(ci) + ","
+                                            + slope.ToString(ci) + ",";
                                         else
-                                            val = ",,,,," + smplCount + "," + intercept + ","
-                                            + slope + ",";
+                                            val = ",,,,," + smplCount + "," + intercept.ToString(ci) + ","
+                                            + slope.ToString(ci) + ",";
 
                                         if (toks.Count() >= 9)
                                         {
-                                            float.TryParse(toks[8], out cps);
+                                            float.TryParse(toks[8], NumberStyles.Float, ci, out cps);
 
-                                            val += cps + ",";
+                                            val += cps.ToString(ci) + ",";
                                         }
 
                                         sw.WriteLine(val);
@@ -656,10 +660,10 @@ namespace Ash_Probe_Utility
                                         {
                                             if(int.TryParse(toks[0], out iVal))
                                             {
-                                                float.TryParse(toks[1], out intercept);
-                                                float.TryParse(toks[2], out slope);
-                                                float.TryParse(toks[3], out cps);
-                                                val = "" + iVal + "," + intercept + "," + slope + "," + cps + ",";
+                                                float.TryParse(toks[1], NumberStyles.Float, ci, out intercept);
+                                                float.TryParse(toks[2], NumberStyles.Float, ci, out slope);
+                                                float.TryParse(toks[3], NumberStyles.Float, ci, out cps);
+                                                val = "" + iVal + "," + intercept.ToString(ci) + "," + slope.ToString(ci) + "," + cps.ToString(ci) + ",";
 
                                                 // Calibration 1 is always written. Other slots are
                                                 // skipped when both intercept and slope are zero.
@@ -678,14 +682,14 @@ namespace Ash_Probe_Utility
                                     if (toks.Count() >= 7)
                                     {
                                         int.TryParse(toks[4], out cal);
-                                        float.TryParse(toks[5], out intercept);
-                                        float.TryParse(toks[6], out slope);
+                                        float.TryParse(toks[5], NumberStyles.Float, ci, out intercept);
+                                        float.TryParse(toks[6], NumberStyles.Float, ci, out slope);
 
                                         // Fields 0 to 3 (sample, date, time, product) are quoted
                                         // as text, with 0 and 3 trimmed. Field 4 is the
                                         // calibration, 5 the ash and 6 the CPS.
                                         val = ("\"" + toks[0].Trim() + "\",\"" + toks[1] + "\",\"" + toks[2] + "\",\"" +
-                                            toks[3].Trim() + "\"," + cal + "," + intercept + "," + slope + ",");
+                                            toks[3].Trim() + "\"," + cal + "," + intercept.ToString(ci) + "," + slope.ToString(ci) + ",");
 
                                         sw.WriteLine(val);
                                     }
@@ -729,8 +733,8 @@ namespace Ash_Probe_Utility
             string st;
             string[] toks;
 
-            // Numbers are written with en-GB formatting, so the output always uses a point for
-            // decimals whatever the PC's culture. Parsing still uses the current culture.
+            // Numbers are read and written with en-GB formatting, so the unit's values and the
+            // output always use a point for decimals whatever the PC's culture.
             CultureInfo ci = new CultureInfo("en-GB");
 
             bool fCalibration = false;
@@ -799,9 +803,9 @@ namespace Ash_Probe_Utility
                                     else if (toks.Count() >= 5 &&
                                         int.TryParse(toks[1], out iVal))
                                     {
-                                        float.TryParse(toks[2], out intercept);
-                                        float.TryParse(toks[3], out slope);
-                                        float.TryParse(toks[4], out cps);
+                                        float.TryParse(toks[2], NumberStyles.Float, ci, out intercept);
+                                        float.TryParse(toks[3], NumberStyles.Float, ci, out slope);
+                                        float.TryParse(toks[4], NumberStyles.Float, ci, out cps);
                                         // Same skip rule as the text format. Intercept is written
                                         // to two decimals, slope to four and error to one, e.g. a
                                         // slope of 0.01234 becomes 0.0123.
@@ -836,9 +840,9 @@ namespace Ash_Probe_Utility
                                             int.TryParse(toks[1], out iVal);
                                             int.TryParse(toks[5], out cal);
                                             int.TryParse(toks[3], out smplCount);
-                                            float.TryParse(toks[4], out intercept);
-                                            float.TryParse(toks[6], out slope);
-                                            float.TryParse(toks[7], out cps);
+                                            float.TryParse(toks[4], NumberStyles.Float, ci, out intercept);
+                                            float.TryParse(toks[6], NumberStyles.Float, ci, out slope);
+                                            float.TryParse(toks[7], NumberStyles.Float, ci, out cps);
                                             sw.WriteLine(iVal + ",\"" + toks[2] + "\"," + cal + "," + smplCount + "," + intercept.ToString("F2", ci) +
                                                 "," + slope.ToString("F2", ci) + "," + cps.ToString("F2", ci) + ",");
                                         }
@@ -857,8 +861,8 @@ namespace Ash_Probe_Utility
                                         if (toks.Count() >= 5)
                                         {
                                             int.TryParse(toks[2], out iVal);
-                                            float.TryParse(toks[3], out intercept);
-                                            float.TryParse(toks[4], out slope);
+                                            float.TryParse(toks[3], NumberStyles.Float, ci, out intercept);
+                                            float.TryParse(toks[4], NumberStyles.Float, ci, out slope);
                                             sw.WriteLine(",,," + iVal + "," + intercept.ToString("F2", ci) +
                                                 "," + slope.ToString("F2", ci) + ",");
                                         }
@@ -885,9 +889,9 @@ namespace Ash_Probe_Utility
                                             int.TryParse(toks[1], out iVal);
                                             int.TryParse(toks[5], out cal);
                                             int.TryParse(toks[6], out smplCount);
-                                            float.TryParse(toks[7], out intercept);
-                                            float.TryParse(toks[8], out slope);
-                                            float.TryParse(toks[9], out cps);
+                                            float.TryParse(toks[7], NumberStyles.Float, ci, out intercept);
+                                            float.TryParse(toks[8], NumberStyles.Float, ci, out slope);
+                                            float.TryParse(toks[9], NumberStyles.Float, ci, out cps);
                                             sw.WriteLine(iVal + ",\"" + toks[2] + "\",\"" + toks[3] + "\",\"" + toks[4] + "\"," + cal + "," + smplCount + "," + intercept.ToString("F2", ci) +
                                                 "," + slope.ToString("F2", ci) + "," + cps.ToString("F2", ci) + ",");
                                         }
@@ -906,8 +910,8 @@ namespace Ash_Probe_Utility
                                         if (toks.Count() >= 5)
                                         {
                                             int.TryParse(toks[2], out iVal);
-                                            float.TryParse(toks[3], out intercept);
-                                            float.TryParse(toks[4], out slope);
+                                            float.TryParse(toks[3], NumberStyles.Float, ci, out intercept);
+                                            float.TryParse(toks[4], NumberStyles.Float, ci, out slope);
                                             sw.WriteLine(",,,,," + iVal + "," + intercept.ToString("F2", ci) +
                                                 "," + slope.ToString("F2", ci) + ",");
                                         }
@@ -925,8 +929,8 @@ namespace Ash_Probe_Utility
                                         // Field 6 goes under the ash column and field 7 under CPS,
                                         // in the heading's order.
                                         int.TryParse(toks[5], out cal);
-                                        float.TryParse(toks[6], out intercept);
-                                        float.TryParse(toks[7], out cps);
+                                        float.TryParse(toks[6], NumberStyles.Float, ci, out intercept);
+                                        float.TryParse(toks[7], NumberStyles.Float, ci, out cps);
 
                                         sw.WriteLine("\"" + toks[1].Trim() + "\",\"" + toks[2] + "\",\"" + toks[3] + "\",\"" + toks[4] + "\"," + cal + "," + intercept.ToString("F2", ci) +
                                                 "," + cps.ToString("F2", ci) + ",");

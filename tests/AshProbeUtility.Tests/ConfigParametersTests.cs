@@ -49,10 +49,13 @@ namespace Ash_Probe_Utility.Tests
             Assert.Equal(new[] { "AP101,", "AP?I", "AP?S", "AP?C" }, Ui.Sent());
         }
 
-        [Fact]
-        public void WriteSendsTheChangesAndRefreshReadsThemBack()
+        /// <summary>The unit reads and sends a decimal point, also on a PC whose culture has a decimal comma.</summary>
+        [Theory]
+        [InlineData("en-GB")]
+        [InlineData("de-DE")]
+        public void WriteSendsTheChangesAndRefreshReadsThemBack(string culture)
         {
-            Configure("pile", "",
+            Ui.InCulture(culture, () => Configure("pile", "",
                 Connected,
                 () =>
                 {
@@ -75,7 +78,7 @@ namespace Ash_Probe_Utility.Tests
                 () => Status() == "Parameters updated",
                 () => Ui.Press(Title, "Refresh"),
                 Connected,
-                () => Combo("OperatingModeCombo").SelectedIndex == 2 && Ui.Press(Title, "Close"));
+                () => Combo("OperatingModeCombo").SelectedIndex == 2 && Ui.Press(Title, "Close")));
             Assert.Contains("APS,15,6,1,-2.5,0.13,1.00,300," + "Hello".PadRight(40) + ",", Ui.Sent());
             Assert.Contains("APS,0,6,1,-2.5,0.13,1.00,300," + "Hello".PadRight(40) + ",", Ui.Sent());
         }

@@ -39,14 +39,21 @@ namespace Ash_Probe_Utility.Tests
             return false;
         };
 
-        [Fact]
-        public void PileUnitWithCalibrationsAndSamples()
+        /// <summary>The unit sends a decimal point, also to a PC whose culture has a decimal comma.</summary>
+        [Theory]
+        [InlineData("en-GB")]
+        [InlineData("de-DE")]
+        public void PileUnitWithCalibrationsAndSamples(string culture)
         {
-            MainForm main = Ui.Start();
-            Settings.Default.IncludeCalibrations = true;
-            Settings.Default.DownloadAllData = true;
-            string[] csv = Download("pile", "");
-            main.Close();
+            string[] csv = null;
+            Ui.InCulture(culture, () =>
+            {
+                MainForm main = Ui.Start();
+                Settings.Default.IncludeCalibrations = true;
+                Settings.Default.DownloadAllData = true;
+                csv = Download("pile", "");
+                main.Close();
+            });
 
             Assert.Equal(new[] { "AP101,", "AP?I", "AP?C", "AP?P" }, Ui.Sent());
             Assert.Equal(new[]
@@ -74,12 +81,18 @@ namespace Ash_Probe_Utility.Tests
             Assert.Equal(rows, csv.Skip(4));
         }
 
-        [Fact]
-        public void OlderUnitSendsItsTextReport()
+        [Theory]
+        [InlineData("en-GB")]
+        [InlineData("de-DE")]
+        public void OlderUnitSendsItsTextReport(string culture)
         {
-            MainForm main = Ui.Start();
-            string[] csv = Download("pile", "--old", TransmitOn("software version 4.27 or earlier"));
-            main.Close();
+            string[] csv = null;
+            Ui.InCulture(culture, () =>
+            {
+                MainForm main = Ui.Start();
+                csv = Download("pile", "--old", TransmitOn("or earlier"));
+                main.Close();
+            });
 
             Assert.Equal(new[] { "AP101,", "AP?I" }, Ui.Sent());
             Assert.Equal(new[]

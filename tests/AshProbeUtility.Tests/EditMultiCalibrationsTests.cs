@@ -63,13 +63,16 @@ namespace Ash_Probe_Utility.Tests
             Assert.DoesNotContain(Ui.Sent(), c => c.StartsWith("APC,"));
         }
 
-        [Fact]
-        public void UnitBeforeVersion7GetsNoNames()
+        /// <summary>The unit reads and sends a decimal point, also on a PC whose culture has a decimal comma.</summary>
+        [Theory]
+        [InlineData("en-GB")]
+        [InlineData("de-DE")]
+        public void UnitBeforeVersion7GetsNoNames(string culture)
         {
-            Calibrations("truck",
+            Ui.InCulture(culture, () => Calibrations("truck",
                 Write(0, 1, "Renamed"),
                 () => Ui.Text(Title, "StatusDisplay") == "Calibrations updated" && Ui.Press(Title, "Close"),
-                () => Ui.Window(Title) == null && Ui.Press(Config, "Close"));
+                () => Ui.Window(Title) == null && Ui.Press(Config, "Close")));
             Assert.Equal(new[] { "APC,1,1.50,0.1200,0.70,", "APC,2,0.00,0.0000,0.00," }, Ui.Sent().Where(c => c.StartsWith("APC,")));
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Configuration;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -61,6 +62,21 @@ namespace Ash_Probe_Utility.Tests
             foreach (SettingsProperty p in Properties.Settings.Default.Properties)
             {
                 Properties.Settings.Default[p.Name] = TypeDescriptor.GetConverter(p.PropertyType).ConvertFromInvariantString((string)p.DefaultValue);
+            }
+        }
+
+        /// <summary>Runs the body with the windows' thread in the named culture, as on a PC set up for it.</summary>
+        public static void InCulture(string name, Action body)
+        {
+            CultureInfo was = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+            try
+            {
+                body();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = was;
             }
         }
 
