@@ -90,7 +90,7 @@ namespace Ash_Probe_Utility.Tests
             Ui.InCulture(culture, () =>
             {
                 MainForm main = Ui.Start();
-                csv = Download("pile", "--old", TransmitOn("or earlier"));
+                csv = Download("pile", "--old", TransmitOn("software version " + 4.27f + " or earlier"));
                 main.Close();
             });
 
