@@ -34,7 +34,7 @@ namespace Ash_Probe_Utility
         /// instance affects all of them.
         /// </summary>
         private static SerialPort serial;
-        public CalibrationsData[] calibrationsData = new CalibrationsData[0x64];
+        public CalibrationsData[] calibrationsData = new CalibrationsData[MaxCalibrations];
         private Timer timer1;
         public string rxBuffer;
         public string errText;
@@ -71,7 +71,7 @@ namespace Ash_Probe_Utility
             this.LastUsedBaud = Properties.Settings.Default.LastUsedBaud;
             // Filling all 100 slots ensures every calibration index from 1 to 100 refers to an
             // existing object.
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < MaxCalibrations; i++)
             {
                 this.calibrationsData[i] = new CalibrationsData();
             }
@@ -167,7 +167,7 @@ namespace Ash_Probe_Utility
             }
             // Each line resets the timeout to 4 seconds, so a long transfer stays in progress for
             // as long as lines keep arriving.
-            this.responseTimeout = 40;
+            this.responseTimeout = ResponseTimeout;
             if (rxBuf.Contains("Data Transfer Complete"))
             {
                 this.comMode = comModeVals.DownloadComplete;
@@ -245,7 +245,7 @@ namespace Ash_Probe_Utility
                         Properties.Settings.Default.Save();
                     }
                     this.SendData("AP?I");
-                    this.responseTimeout = 40;
+                    this.responseTimeout = ResponseTimeout;
                 }
             }
             else
@@ -287,7 +287,7 @@ namespace Ash_Probe_Utility
                             {
                                 this.SendData("AP?D");
                             }
-                            this.responseTimeout = 40;
+                            this.responseTimeout = ResponseTimeout;
                         }
                         else
                         {
@@ -337,7 +337,7 @@ namespace Ash_Probe_Utility
                                 {
                                     this.comMode = comModeVals.ReadingParameters;
                                     this.SendData("AP?C");
-                                    this.responseTimeout = 40;
+                                    this.responseTimeout = ResponseTimeout;
                                 }
                             }
                         }
@@ -362,7 +362,7 @@ namespace Ash_Probe_Utility
                                         int.TryParse(split[1], out num);
                                         // Calibration numbers are 1-based and map to slots 0 to
                                         // 99. Numbers outside 1 to 100 are ignored.
-                                        if ((num >= 1) && (num <= 100))
+                                        if ((num >= 1) && (num <= MaxCalibrations))
                                         {
                                             float.TryParse(split[2], NumberStyles.Float, this.ci, out this.calibrationsData[num - 1].Intercept);
                                             float.TryParse(split[3], NumberStyles.Float, this.ci, out this.calibrationsData[num - 1].Slope);
@@ -375,7 +375,7 @@ namespace Ash_Probe_Utility
                                             }
                                         }
                                     }
-                                    this.responseTimeout = 40;
+                                    this.responseTimeout = ResponseTimeout;
                                 }
                             }
                         }
@@ -401,14 +401,14 @@ namespace Ash_Probe_Utility
                                 // write stops after 100 or after the count the probe reported,
                                 // whichever comes first.
                                 this.calibNum++;
-                                if ((this.calibNum > 100) || (this.calibNum > this.apInfo.NumCalibrations))
+                                if ((this.calibNum > MaxCalibrations) || (this.calibNum > this.apInfo.NumCalibrations))
                                 {
                                     this.responseTimeout = 0;
                                     this.comMode = comModeVals.WriteCalibrationsComplete;
                                 }
                                 else
                                 {
-                                    this.responseTimeout = 40;
+                                    this.responseTimeout = ResponseTimeout;
                                     // Names are sent only when SWVersion is at least 7 or
                                     // OperatingMode is 0x1f.
                                     if ((this.apInfo.SWVersion >= 7f) || (this.apInfo.OperatingMode == 0x1f))
@@ -580,7 +580,7 @@ namespace Ash_Probe_Utility
                     this.comMode = comModeVals.CheckingPort;
                     // The check waits 5 ticks, or 0.5 s, instead of the usual 4 s, which keeps the
                     // scan over ports and speeds short.
-                    this.responseTimeout = 5;
+                    this.responseTimeout = ScanTimeout;
                 }
                 catch (Exception)
                 {
@@ -726,7 +726,7 @@ namespace Ash_Probe_Utility
         {
             this.comMode = comModeVals.ReadingParameters;
             this.SendData("AP?S");
-            this.responseTimeout = 40;
+            this.responseTimeout = ResponseTimeout;
         }
 
         private void SendData(string dbuf)
@@ -898,7 +898,7 @@ namespace Ash_Probe_Utility
         {
             this.comMode = comModeVals.WritingCalibrations;
             this.calibNum = 1;
-            this.responseTimeout = 40;
+            this.responseTimeout = ResponseTimeout;
             if ((this.apInfo.SWVersion >= 7f) || (this.apInfo.OperatingMode == 0x1f))
             {
                 this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Name, "," }));
@@ -924,7 +924,7 @@ namespace Ash_Probe_Utility
             {
                 this.SendData(string.Concat(new object[] { "APS,", prms.OperatingMode, ",", prms.DateFormat, ",", prms.AshDecimalPlaces, ",", prms.DefaultIntercept.ToString("F1", this.ci), ",", prms.DefaultSlope.ToString("F2", this.ci), ",", prms.DefaultSigma.ToString("F2", this.ci), ",", prms.TimeUp, ",", prms.SwitchOnMessage, "," }));
             }
-            this.responseTimeout = 40;
+            this.responseTimeout = ResponseTimeout;
         }
 
         public string OpenPortName =>
