@@ -16,9 +16,9 @@ namespace Ash_Probe_Utility
         private const int ResponseTimeout = 40;
         private const int MaxCalibrations = 100;
         /// <summary>
-        /// These values are 38400, 115200 and 9600 baud, tried in this order for each port.
+        /// The baud rates, tried in this order for each port.
         /// </summary>
-        private int[] baudRates = new int[] { 0x9600, 0x1c200, 9600 };
+        private int[] baudRates = new int[] { 38400, 115200, 9600 };
         private int LastUsedPort = -1;
         private int LastUsedBaud = -1;
         private bool runtimeError = true;
@@ -97,7 +97,7 @@ namespace Ash_Probe_Utility
                         {
                             // A carriage return ends a line. Empty lines are dropped, so a bare
                             // "\r" never reaches the decoder.
-                            if (lastRead == 13)
+                            if (lastRead == '\r')
                             {
                                 if (this.rxBuffer.Length > 0)
                                 {
@@ -105,18 +105,18 @@ namespace Ash_Probe_Utility
                                 }
                                 this.rxBuffer = "";
                             }
-                            else if ((this.rxBuffer.Length < 100) && (((lastRead >= 0x20) && (lastRead <= 0x7f)) || (lastRead == 9)))
+                            else if ((this.rxBuffer.Length < 100) && (((lastRead >= 0x20) && (lastRead <= 0x7f)) || (lastRead == '\t')))
                             {
                                 // A tab becomes a comma, so tab-separated replies split on ','
                                 // like comma-separated ones.
-                                if (lastRead == 9)
+                                if (lastRead == '\t')
                                 {
-                                    lastRead = 0x2c;
+                                    lastRead = ',';
                                 }
                                 this.rxBuffer = this.rxBuffer + ((char)lastRead);
                                 // oneReceived stays set for the whole port check. The timer relies
                                 // on it when FunctionalityMode is 1.
-                                if (lastRead == 0x31)
+                                if (lastRead == '1')
                                 {
                                     this.oneReceived = true;
                                 }
@@ -410,8 +410,8 @@ namespace Ash_Probe_Utility
                                 {
                                     this.responseTimeout = ResponseTimeout;
                                     // Names are sent only when SWVersion is at least 7 or
-                                    // OperatingMode is 0x1f.
-                                    if ((this.apInfo.SWVersion >= 7f) || (this.apInfo.OperatingMode == 0x1f))
+                                    // OperatingMode is 31.
+                                    if ((this.apInfo.SWVersion >= 7f) || (this.apInfo.OperatingMode == 31))
                                     {
                                         // Intercept and AshError use two decimals and Slope uses
                                         // four. For example, a slope of 0.123456 is sent as
@@ -610,7 +610,7 @@ namespace Ash_Probe_Utility
         /// </summary>
         public int OpenPort(string p, int baud)
         {
-            int Baud = 0x9600;
+            int Baud = 38400;
             if (baud == 1)
             {
                 Baud = 9600;
@@ -899,7 +899,7 @@ namespace Ash_Probe_Utility
             this.comMode = comModeVals.WritingCalibrations;
             this.calibNum = 1;
             this.responseTimeout = ResponseTimeout;
-            if ((this.apInfo.SWVersion >= 7f) || (this.apInfo.OperatingMode == 0x1f))
+            if ((this.apInfo.SWVersion >= 7f) || (this.apInfo.OperatingMode == 31))
             {
                 this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Name, "," }));
             }
@@ -912,9 +912,9 @@ namespace Ash_Probe_Utility
         public void WriteParameters(AshProbeParameters prms)
         {
             this.comMode = comModeVals.WritingParameters;
-            // Only operating modes 0x1e and 0x1f get the NumProducts field. The trailing comma
+            // Only operating modes 30 and 31 get the NumProducts field. The trailing comma
             // closes the last field in both forms.
-            if ((prms.OperatingMode == 0x1e) || (prms.OperatingMode == 0x1f))
+            if ((prms.OperatingMode == 30) || (prms.OperatingMode == 31))
             {
                 // Intercept uses one decimal, and Slope and Sigma use two. For example, an
                 // intercept of 2.345 is sent as "2.3".
