@@ -4,7 +4,6 @@ namespace Ash_Probe_Utility
     using System.Globalization;
     using System.IO;
     using System.IO.Ports;
-    using System.Linq;
     using System.Windows.Forms;
 
     public class CComms : IDisposable
@@ -258,7 +257,7 @@ namespace Ash_Probe_Utility
                         split = rxBuf.Split(new char[] { ',' });
                         // Field 0 is the "API" tag. If fewer than 9 fields arrive, apInfo keeps
                         // its earlier values, but the request sequence still continues.
-                        if (split.Count<string>() >= 9)
+                        if (split.Length >= 9)
                         {
                             this.apInfo.SerialNumber = split[1];
                             float.TryParse(split[2], NumberStyles.Float, this.ci, out this.apInfo.SWVersion);
@@ -305,7 +304,7 @@ namespace Ash_Probe_Utility
                             if (rxBuf[2] == 'S')
                             {
                                 split = rxBuf.Split(new char[] { ',' });
-                                if (split.Count<string>() >= 8)
+                                if (split.Length >= 8)
                                 {
                                     int.TryParse(split[1], out this.apParams.OperatingMode);
                                     int.TryParse(split[2], out this.apParams.DateFormat);
@@ -317,7 +316,7 @@ namespace Ash_Probe_Utility
                                     // The switch-on message and the product count are optional
                                     // trailing fields. Shorter replies clear the message and leave
                                     // NumProducts as it was.
-                                    if (split.Count<string>() >= 9)
+                                    if (split.Length >= 9)
                                     {
                                         this.apParams.SwitchOnMessage = split[8];
                                     }
@@ -325,7 +324,7 @@ namespace Ash_Probe_Utility
                                     {
                                         this.apParams.SwitchOnMessage = "";
                                     }
-                                    if (split.Count<string>() >= 10)
+                                    if (split.Length >= 10)
                                     {
                                         int.TryParse(split[9], out this.apParams.NumProducts);
                                     }
@@ -357,7 +356,7 @@ namespace Ash_Probe_Utility
                                 else
                                 {
                                     split = rxBuf.Split(new char[] { ',' });
-                                    if (split.Count<string>() >= 5)
+                                    if (split.Length >= 5)
                                     {
                                         int.TryParse(split[1], out num);
                                         // Calibration numbers are 1-based and map to slots 0 to
@@ -369,7 +368,7 @@ namespace Ash_Probe_Utility
                                             float.TryParse(split[4], NumberStyles.Float, this.ci, out this.calibrationsData[num - 1].AshError);
                                             // An empty or missing name leaves the stored name
                                             // unchanged.
-                                            if ((split.Count<string>() >= 6) && (split[5].Length > 0))
+                                            if ((split.Length >= 6) && (split[5].Length > 0))
                                             {
                                                 this.calibrationsData[num - 1].Name = split[5];
                                             }
@@ -476,11 +475,11 @@ namespace Ash_Probe_Utility
         {
             int pb = b;
             // An out-of-range baud index falls back to the first rate.
-            if (b >= this.baudRates.Count<int>())
+            if (b >= this.baudRates.Length)
             {
                 pb = 0;
             }
-            if ((p >= 1) && (p <= this.ports.Count<string>()))
+            if ((p >= 1) && (p <= this.ports.Length))
             {
                 try
                 {
@@ -768,7 +767,7 @@ namespace Ash_Probe_Utility
             if (this.LastUsedPort > 0)
             {
                 // If the saved speed is not in the list, index 0 is used.
-                for (int i = 0; i < this.baudRates.Count<int>(); i++)
+                for (int i = 0; i < this.baudRates.Length; i++)
                 {
                     if (this.baudRates[i] == this.LastUsedBaud)
                     {
@@ -786,12 +785,12 @@ namespace Ash_Probe_Utility
             else
             {
                 this.baud = 0;
-                while ((this.InitPort(rs, this.baud) <= 0) && (rs <= this.ports.Count<string>()))
+                while ((this.InitPort(rs, this.baud) <= 0) && (rs <= this.ports.Length))
                 {
                     rs++;
                 }
                 this.port = rs;
-                if (rs > this.ports.Count<string>())
+                if (rs > this.ports.Length)
                 {
                     this.port = -1;
                     this.ConnectedPort = -1;
@@ -846,7 +845,7 @@ namespace Ash_Probe_Utility
                                 // three rates, port 1 is tried at 38400, 115200 and 9600, then
                                 // port 2 at 38400.
                                 this.baud++;
-                                if (this.baud >= this.baudRates.Count<int>())
+                                if (this.baud >= this.baudRates.Length)
                                 {
                                     this.baud = 0;
                                     this.port++;
@@ -854,11 +853,11 @@ namespace Ash_Probe_Utility
                             }
                             // Ports that fail to open are skipped until one opens or the list runs
                             // out; a port that opens waits for a reply or the next timeout.
-                            while ((this.InitPort(this.port, this.baud) <= 0) && (this.port <= this.ports.Count<string>()))
+                            while ((this.InitPort(this.port, this.baud) <= 0) && (this.port <= this.ports.Length))
                             {
                                 this.port++;
                             }
-                            if (this.port > this.ports.Count<string>())
+                            if (this.port > this.ports.Length)
                             {
                                 this.port = -1;
                                 this.ConnectedPort = -1;
