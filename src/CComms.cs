@@ -415,11 +415,11 @@ namespace Ash_Probe_Utility
                                         // Intercept and AshError use two decimals and Slope uses
                                         // four. For example, a slope of 0.123456 is sent as
                                         // "0.1235".
-                                        this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Name, "," }));
+                                        this.SendData("APC," + this.calibNum + "," + this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci) + "," + this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci) + "," + this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci) + "," + this.calibrationsData[this.calibNum - 1].Name + ",");
                                     }
                                     else
                                     {
-                                        this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci), "," }));
+                                        this.SendData("APC," + this.calibNum + "," + this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci) + "," + this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci) + "," + this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci) + ",");
                                     }
                                 }
                             }
@@ -900,11 +900,11 @@ namespace Ash_Probe_Utility
             this.responseTimeout = ResponseTimeout;
             if ((this.apInfo.SWVersion >= 7f) || (this.apInfo.OperatingMode == 31))
             {
-                this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Name, "," }));
+                this.SendData("APC," + this.calibNum + "," + this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci) + "," + this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci) + "," + this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci) + "," + this.calibrationsData[this.calibNum - 1].Name + ",");
             }
             else
             {
-                this.SendData(string.Concat(new object[] { "APC,", this.calibNum, ",", this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci), ",", this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci), ",", this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci), "," }));
+                this.SendData("APC," + this.calibNum + "," + this.calibrationsData[this.calibNum - 1].Intercept.ToString("F2", this.ci) + "," + this.calibrationsData[this.calibNum - 1].Slope.ToString("F4", this.ci) + "," + this.calibrationsData[this.calibNum - 1].AshError.ToString("F2", this.ci) + ",");
             }
         }
 
@@ -917,11 +917,11 @@ namespace Ash_Probe_Utility
             {
                 // Intercept uses one decimal, and Slope and Sigma use two. For example, an
                 // intercept of 2.345 is sent as "2.3".
-                this.SendData(string.Concat(new object[] { "APS,", prms.OperatingMode, ",", prms.DateFormat, ",", prms.AshDecimalPlaces, ",", prms.DefaultIntercept.ToString("F1", this.ci), ",", prms.DefaultSlope.ToString("F2", this.ci), ",", prms.DefaultSigma.ToString("F2", this.ci), ",", prms.TimeUp, ",", prms.SwitchOnMessage, ",", prms.NumProducts, "," }));
+                this.SendData("APS," + prms.OperatingMode + "," + prms.DateFormat + "," + prms.AshDecimalPlaces + "," + prms.DefaultIntercept.ToString("F1", this.ci) + "," + prms.DefaultSlope.ToString("F2", this.ci) + "," + prms.DefaultSigma.ToString("F2", this.ci) + "," + prms.TimeUp + "," + prms.SwitchOnMessage + "," + prms.NumProducts + ",");
             }
             else
             {
-                this.SendData(string.Concat(new object[] { "APS,", prms.OperatingMode, ",", prms.DateFormat, ",", prms.AshDecimalPlaces, ",", prms.DefaultIntercept.ToString("F1", this.ci), ",", prms.DefaultSlope.ToString("F2", this.ci), ",", prms.DefaultSigma.ToString("F2", this.ci), ",", prms.TimeUp, ",", prms.SwitchOnMessage, "," }));
+                this.SendData("APS," + prms.OperatingMode + "," + prms.DateFormat + "," + prms.AshDecimalPlaces + "," + prms.DefaultIntercept.ToString("F1", this.ci) + "," + prms.DefaultSlope.ToString("F2", this.ci) + "," + prms.DefaultSigma.ToString("F2", this.ci) + "," + prms.TimeUp + "," + prms.SwitchOnMessage + ",");
             }
             this.responseTimeout = ResponseTimeout;
         }
