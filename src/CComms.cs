@@ -296,7 +296,7 @@ namespace Ash_Probe_Utility
                 }
                 else
                 {
-                    int num;
+                    int calNumber;
                     if (this.comMode == comModeVals.ReadingParameters)
                     {
                         if ((rxBuf[0] == 'A') && (rxBuf[1] == 'P'))
@@ -358,19 +358,19 @@ namespace Ash_Probe_Utility
                                     split = rxBuf.Split(new char[] { ',' });
                                     if (split.Length >= 5)
                                     {
-                                        int.TryParse(split[1], out num);
+                                        int.TryParse(split[1], out calNumber);
                                         // Calibration numbers are 1-based and map to slots 0 to
                                         // 99. Numbers outside 1 to 100 are ignored.
-                                        if ((num >= 1) && (num <= MaxCalibrations))
+                                        if ((calNumber >= 1) && (calNumber <= MaxCalibrations))
                                         {
-                                            float.TryParse(split[2], NumberStyles.Float, this.ci, out this.calibrationsData[num - 1].Intercept);
-                                            float.TryParse(split[3], NumberStyles.Float, this.ci, out this.calibrationsData[num - 1].Slope);
-                                            float.TryParse(split[4], NumberStyles.Float, this.ci, out this.calibrationsData[num - 1].AshError);
+                                            float.TryParse(split[2], NumberStyles.Float, this.ci, out this.calibrationsData[calNumber - 1].Intercept);
+                                            float.TryParse(split[3], NumberStyles.Float, this.ci, out this.calibrationsData[calNumber - 1].Slope);
+                                            float.TryParse(split[4], NumberStyles.Float, this.ci, out this.calibrationsData[calNumber - 1].AshError);
                                             // An empty or missing name leaves the stored name
                                             // unchanged.
                                             if ((split.Length >= 6) && (split[5].Length > 0))
                                             {
-                                                this.calibrationsData[num - 1].Name = split[5];
+                                                this.calibrationsData[calNumber - 1].Name = split[5];
                                             }
                                         }
                                     }
@@ -609,10 +609,10 @@ namespace Ash_Probe_Utility
         /// </summary>
         public int OpenPort(string p, int baud)
         {
-            int Baud = 38400;
+            int baudRate = 38400;
             if (baud == 1)
             {
-                Baud = 9600;
+                baudRate = 9600;
             }
             try
             {
@@ -633,7 +633,7 @@ namespace Ash_Probe_Utility
             try
             {
                 serial.PortName = p;
-                serial.BaudRate = Baud;
+                serial.BaudRate = baudRate;
                 serial.Parity = Parity.None;
                 serial.DataBits = 8;
                 serial.StopBits = StopBits.One;
@@ -775,7 +775,7 @@ namespace Ash_Probe_Utility
                     }
                 }
             }
-            int rs = 1;
+            int p = 1;
             // The saved port is tried first. The timer falls back to a full scan if it stays
             // silent.
             if ((this.LastUsedPort > 0) && (this.InitPort(this.LastUsedPort, this.baud) > 0))
@@ -785,12 +785,12 @@ namespace Ash_Probe_Utility
             else
             {
                 this.baud = 0;
-                while ((this.InitPort(rs, this.baud) <= 0) && (rs <= this.ports.Length))
+                while ((this.InitPort(p, this.baud) <= 0) && (p <= this.ports.Length))
                 {
-                    rs++;
+                    p++;
                 }
-                this.port = rs;
-                if (rs > this.ports.Length)
+                this.port = p;
+                if (p > this.ports.Length)
                 {
                     this.port = -1;
                     this.ConnectedPort = -1;
