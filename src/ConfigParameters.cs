@@ -393,10 +393,8 @@ namespace Ash_Probe_Utility
 
 		void WriteParamsBut_Click(object sender, EventArgs e)
 		{
-			AshProbeParameters tempParams = new AshProbeParameters();
-
 			// Fields that the form does not set keep the values last read from the unit.
-			tempParams = comClass.apParams;
+			AshProbeParameters tempParams = comClass.apParams;
 
 			if (comClass.apInfo.OperatingMode == 30) // Lab Ash
 			{
